@@ -1,4 +1,4 @@
-// The example does the Unity player's part: it builds the scenes and plays a frame of 0.1 s an input line.
+// Does the Unity player's part: builds the scenes and plays a frame of 0.1 s an input line.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;

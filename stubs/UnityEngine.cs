@@ -210,7 +210,6 @@ namespace UnityEngine
         public static bool GetKey(string name) => keys.Contains(name);
         public static bool GetKeyDown(string name) => keys.Except(lastKeys).Contains(name);
         public static bool GetKeyDown(KeyCode key) => GetKeyDown($"{key}".ToLower());
-        public static bool GetKeyUp(KeyCode key) => lastKeys.Except(keys).Contains($"{key}".ToLower());
     }
 
     public static class Gizmos
@@ -221,7 +220,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        public static void Log(object message) { }
     }
 
     public static class Application

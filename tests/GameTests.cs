@@ -100,7 +100,7 @@ public class GameTests
         Frames(6, "d");
         Frames(1, "space");
         Frames(1);
-        Frames(1, "space");
+        Frames(2, "space");
         Assert.Equal(2.01, Player.position.y, 2);
     }
 
@@ -122,11 +122,12 @@ public class GameTests
     {
         var box = Find<BoxMoveScript>();
         Player.position = new Vector3(6.3f, 0.5f, 0);
-        Frames(1, "e");
+        Frames(2, "e");
         Assert.False(box.beingPushed);
         Player.position = new Vector3(4, 0.5f, 0);
         Frames(8, "d");
         Assert.Equal(Color.yellow, box.GetComponent<SpriteRenderer>().color);
+        Frames(1, "e");
         Frames(6, "e", "d");
         Frames(1, "e", "a");
         Assert.Equal(1, Player.localScale.x);

@@ -23,6 +23,7 @@ public class PlayerControllerScript : MonoBehaviour
     bool grabPushUnlocked = false;
     float grabPushDistance = 0.5f;
     GameObject box;
+    bool jumpPressed, grabPressed;
 
     //UI
     public LevelUIScript levelUIScript;
@@ -48,6 +49,12 @@ public class PlayerControllerScript : MonoBehaviour
         Gizmos.DrawLine(transform.position, (Vector2)transform.position + Vector2.right * transform.localScale.x*grabPushDistance);
     }
 
+    void Update()
+    {
+        jumpPressed |= Input.GetKeyDown("space") || Input.GetKeyDown("up");
+        grabPressed |= Input.GetKeyDown(KeyCode.E);
+    }
+
     private void FixedUpdate()
     {
         //Raycasting
@@ -65,7 +72,7 @@ public class PlayerControllerScript : MonoBehaviour
                 box.GetComponent<BoxMoveScript>().Detected();
             
                 //Press and connect
-                if (Input.GetKeyDown(KeyCode.E) && isGrounded)
+                if (grabPressed && isGrounded)
                 {
                     box.GetComponent<FixedJoint2D>().connectedBody = GetComponent<Rigidbody2D>();
                     box.GetComponent<FixedJoint2D>().enabled = true;
@@ -78,7 +85,7 @@ public class PlayerControllerScript : MonoBehaviour
         }
         
         //Release joint and stop pushing
-        if (Input.GetKeyUp(KeyCode.E) && box!=null)
+        if (!Input.GetKey("e") && box!=null)
         {
             box.GetComponent<FixedJoint2D>().enabled = false;
 
@@ -122,7 +129,7 @@ public class PlayerControllerScript : MonoBehaviour
             animator.SetBool("isMoving", false);
         }
 
-        if (Input.GetKeyDown("space") || Input.GetKeyDown("up"))
+        if (jumpPressed)
         {
             if (isGrounded && jumpUnlocked)
             {
@@ -130,6 +137,7 @@ public class PlayerControllerScript : MonoBehaviour
                 animator.SetBool("isJumping", true);
             }
         }
+        jumpPressed = grabPressed = false;
     }
 
     private void Flip()
