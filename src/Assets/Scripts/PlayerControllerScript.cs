@@ -59,7 +59,7 @@ public class PlayerControllerScript : MonoBehaviour
     {
         //Raycasting
         //in 2D please use Physics2D.Raycast(from, direction, distance)
-        RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)transform.position, Vector2.right*transform.localScale.x, grabPushDistance, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D raycastHit2D = Physics2D.Raycast(transform.position, Vector2.right*transform.localScale.x, grabPushDistance, 1 << LayerMask.NameToLayer("Ground"));
         
         //If getting raycast collider is pushable AND not Null
         if(((raycastHit2D.collider)!=null))
