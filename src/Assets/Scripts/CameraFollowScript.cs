@@ -14,8 +14,7 @@ public class CameraFollowScript : MonoBehaviour
     private void LateUpdate()
     {
         Vector3 desiredposition = target.position + offset;
-        Vector3 smoothedposition = Vector3.Lerp(transform.position, desiredposition, smoothSpeed);
-        transform.position = smoothedposition;
+        transform.position = Vector3.Lerp(transform.position, desiredposition, smoothSpeed);
     }
 
 }
